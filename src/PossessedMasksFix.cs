@@ -8,11 +8,14 @@ namespace GarnoLio
     [HarmonyPatch]
     internal static class PossessedMasksFix
     {
+        // Returning false when the other add-on is absent makes Harmony skip this patch class
+        // instead of failing, as it would on a null target method.
+        [HarmonyPrepare]
+        private static bool Prepare() => TargetMethod() != null;
+
         [HarmonyTargetMethod]
         private static MethodBase TargetMethod()
         {
-            // Returning null when the other add-on is absent makes Harmony skip this patch class
-            // instead of failing.
             var t = AccessTools.TypeByName("PossessedMasks.Utils");
             return t != null
                 ? AccessTools.Method(t, "TweakSpawnChanceAndMoons")

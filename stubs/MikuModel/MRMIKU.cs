@@ -1,0 +1,7 @@
+// Small replacement for the optional suit-model add-on: the model type that the plug-in registers.
+namespace MikuModel_NotDefault
+{
+    public class MRMIKU
+    {
+    }
+}
