@@ -18,7 +18,7 @@ namespace GarnoLio
         // One method covers all AudioSource objects — no per-instance patching needed.
         // If this AudioSource's owner has a CrawlerAI component and the clip is at least 10 seconds long,
         // block it if the previous one hasn't finished yet.
-        private static bool ShouldPlay(AudioSource source, AudioClip clip)
+        private static bool ShouldPlay(AudioSource source, AudioClip clip, bool record = true)
         {
             // Short clips and sources without a CrawlerAI parent play untouched, so only the
             // enemy's long clips are throttled.
@@ -32,14 +32,16 @@ namespace GarnoLio
             // s blocks further long clips on that source until 42 s.
             if (_endTimes.TryGetValue(id, out float end) && now < end) return false;
 
-            _endTimes[id] = now + clip.length;
+            if (record) _endTimes[id] = now + clip.length;
             return true;
         }
 
+        // This call forwards to the volume overload, whose prefix records the end time; recording
+        // it here as well would make that prefix block the very clip being started.
         [HarmonyPatch(typeof(AudioSource), "PlayOneShot", new[] { typeof(AudioClip) })]
         [HarmonyPrefix]
         private static bool PatchPlayOneShot(AudioSource __instance, AudioClip clip) =>
-            ShouldPlay(__instance, clip);
+            ShouldPlay(__instance, clip, record: false);
 
         [HarmonyPatch(typeof(AudioSource), "PlayOneShot", new[] { typeof(AudioClip), typeof(float) })]
         [HarmonyPrefix]

@@ -71,6 +71,7 @@ namespace UnityEngine
 
     // Stands in for the sound device too: each clip it starts is kept in played, so that a caller
     // can see what played. Patched methods are not inlined, so that the runtime cannot skip the patch.
+    // As in the engine, the one-argument one-shot call forwards to the volume overload.
     public class AudioSource : Component
     {
         public readonly List<AudioClip> played = new List<AudioClip>();
@@ -84,7 +85,7 @@ namespace UnityEngine
         public void Play(ulong delay) => played.Add(clip);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void PlayOneShot(AudioClip clip) => played.Add(clip);
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayOneShot(AudioClip clip, float volumeScale) => played.Add(clip);
